@@ -1,0 +1,10 @@
+using UnityEngine.SceneManagement;
+using UnityEngine;
+
+public class GerenciadorDeCenas : MonoBehaviour
+{
+    public void MudarCena(string cena)
+    {
+        SceneManager.LoadScene(cena);
+    }
+}

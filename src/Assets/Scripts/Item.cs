@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Item : MonoBehaviour
+{
+    public ItemScriptable itemScriptable;
+
+    private void Start()
+    {
+        PessoaManager.Instance.NovaPessoa(itemScriptable);
+    }
+}
