@@ -131,6 +131,7 @@ public class JogoTests
     public void FantasmasEscondidosAparecemNoAltoAteOMaximo()
     {
         Carrega("Teste");
+        Spawn.objetosEmCena = 2;
         Cena.Fantasmas(.7f, 2);
         Cena.Passo("");
         Cena.Passo("");

@@ -20,6 +20,7 @@ public class Spawn : MonoBehaviour
     void Start()
     {
         tempoAtual = tempoSpawn;
+        objetosEmCena = 0;
     }
 
     void Update()
